@@ -46,7 +46,8 @@ namespace UnityEngine {
 		// The build settings: one builder a level.
 		public static readonly List<Action> levels = new List<Action>();
 		public static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
-		internal static readonly List<GameObject> objects = new List<GameObject>();
+		// The live objects of the level, in the order they were made.
+		public static readonly List<GameObject> objects = new List<GameObject>();
 		internal static int levelToLoad = -1;
 		internal static AsyncOperation loading;
 		static bool building;
