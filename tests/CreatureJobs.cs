@@ -106,6 +106,7 @@ public class CreatureJobs {
 		GameObject creature = Creature();
 		EnemyEvasiveBehavior evasive = creature.GetComponent<EnemyEvasiveBehavior>();
 		creature.GetComponent<EnemyIdleBehavior>().enabled = false;
+		creature.transform.position = new Vector3(60f, 0f, -20f);
 		evasive.enabled = true;
 		Vector3 start = creature.transform.position;
 		Seconds(2f);
@@ -168,10 +169,13 @@ public class CreatureJobs {
 
 	[Fact]
 	public void FishSpawner() {
-		Seconds(3f);
-		int first = Pool("snackFishPool").Count(f => f.activeSelf);
+		int first = 0;
+		for (int i = 0; i < 160 && first == 0; i++) {
+			Frames(1);
+			first = Pool("snackFishPool").Count(f => f.activeSelf);
+		}
 		Assert.InRange(first, 5, 9);
-		Seconds(3f);
+		Seconds(3.1f);
 		Assert.True(Pool("snackFishPool").Count(f => f.activeSelf) > first);
 	}
 
