@@ -222,15 +222,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void Added(Component c) {
-			MonoBehaviour b = c as MonoBehaviour;
-			if (b != null && !building && b.gameObject.activeInHierarchy) {
-				b.awoken = true;
-				Send(b, "Awake");
-				Toggled(b, true);
-			}
-		}
-
 		internal static void Destroy(Object o) {
 			GameObject go = o as GameObject;
 			Component c = o as Component;

@@ -54,7 +54,7 @@ namespace UnityEngine {
 			T c = (T)Activator.CreateInstance(typeof(T));
 			Host.SerializerDefaults(c);
 			Attach(c);
-			Host.Added(c);
+			Host.Enabled(c as Behaviour);
 			return c;
 		}
 

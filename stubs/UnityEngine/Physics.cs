@@ -111,10 +111,12 @@ namespace UnityEngine {
 				}
 				Vector3 before = go.transform.position, after = before + body.velocity * dt;
 				foreach (Collider c in colliders) {
+					if (!(c is BoxCollider) || c.isTrigger || Host.Root(c.transform) == Host.Root(go.transform)) {
+						continue;
+					}
 					Vector3 min, max;
 					c.Bounds(out min, out max);
-					if (c is BoxCollider && !c.isTrigger && Host.Root(c.transform) != Host.Root(go.transform)
-						&& after.x >= min.x && after.x <= max.x && after.z >= min.z && after.z <= max.z && after.y < max.y && before.y >= max.y - 0.05f) {
+					if (after.x >= min.x && after.x <= max.x && after.z >= min.z && after.z <= max.z && after.y < max.y && before.y >= max.y - 0.05f) {
 						after.y = max.y;
 						Vector3 slide = new Vector3(body.velocity.x, 0f, body.velocity.z);
 						slide = slide.normalized * Mathf.Max(0f, slide.magnitude - 0.6f * -gravity.y * dt);
