@@ -65,11 +65,9 @@ public static class Program {
 			target = sim.curTarget.name + string.Format(" {0:F2}", sim.curTarget.GetComponent<EnemyAggressiveScript>().GetCurHealthPercentage());
 		}
 		List<string> active = new List<string>();
-		foreach (GameObject c in Scene.creatures) {
-			if (c.activeSelf && c.tag == "Enemy") {
-				EnemyAggressiveScript a = c.GetComponent<EnemyAggressiveScript>();
-				active.Add(c.name + (a.dead ? ":dead" : a.enabled ? ":aggressive" : c.GetComponent<EnemyEvasiveBehavior>().enabled ? ":evasive" : ":idle"));
-			}
+		foreach (GameObject c in GameObject.FindGameObjectsWithTag("Enemy")) {
+			EnemyAggressiveScript a = c.GetComponent<EnemyAggressiveScript>();
+			active.Add(c.name + (a.dead ? ":dead" : a.enabled ? ":aggressive" : c.GetComponent<EnemyEvasiveBehavior>().enabled ? ":evasive" : ":idle"));
 		}
 		List<string> shown = new string[] { "drinkButton", "EatButton", "WaterControls", "targetBar" }.Where(n => Scene.Get(n).activeSelf).ToList();
 		HUDText.Entry text = new string[] { "PlayerHudText", "NoticeText", "DamageText0", "DamageText1", "DamageText2", "DamageText3" }

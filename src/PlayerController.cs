@@ -1532,6 +1532,7 @@ public class PlayerController : MonoBehaviour {
 		canRoar = true;
 		canMove = true;
 		canAttack2 = true;
+		canJump = true;
 		
 		isSwimming = false;
 		isInWater = false;

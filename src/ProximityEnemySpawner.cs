@@ -86,7 +86,7 @@ public class ProximityEnemySpawner : MonoBehaviour {
     // If any creature is still busy, the release waits and the check is retried.
     bool abort = false;
     foreach (GameObject x in myDinos) {
-      if (x.GetComponent<EnemyBehaviorController>().CheckIsActive()) {
+      if (x.GetComponent<EnemyBehaviorController>() != null && x.GetComponent<EnemyBehaviorController>().CheckIsActive()) {
         abort = true;
       } 
     }
@@ -117,7 +117,7 @@ public class ProximityEnemySpawner : MonoBehaviour {
   private void BeginDeactivation() {
     bool abort = false;
     foreach (GameObject x in myDinos) {
-      if (x.GetComponent<EnemyBehaviorController>().CheckIsActive()) {
+      if (x.GetComponent<EnemyBehaviorController>() != null && x.GetComponent<EnemyBehaviorController>().CheckIsActive()) {
         abort = true;
       } 
     }

@@ -249,12 +249,8 @@ public class SimManager : MonoBehaviour {
 	
 	public void MakeAllEnemiesReact(float coolTime) {
 		roarButton.Fire(coolTime);
-		foreach(List<GameObject> pool in new List<GameObject>[] {dinosaurPool, barnAnimalPool, underwaterAnimalPool}) {
-			foreach(GameObject creature in pool) {
-				if(creature.activeSelf) {
-					creature.GetComponent<EnemyBehaviorController>().React();
-				}
-			}
+		foreach(GameObject creature in GameObject.FindGameObjectsWithTag("Enemy")) {
+			creature.GetComponent<EnemyBehaviorController>().React();
 		}
 	}
 	

@@ -77,6 +77,7 @@ public class CreatureJobs {
 			creature.GetComponent<EnemyBehaviorController>().PerimeterBreach(player.collider);
 		}
 		Assert.True(Enemy(group[0]).enabled);
+		Assert.Equal("aggrivatedSound", group[0].audio.lastOneShot.name);
 		Assert.False(Enemy(group[1]).enabled);
 		Assert.True(group[2].GetComponent<EnemyEvasiveBehavior>().enabled);
 		group[1].GetComponent<EnemyBehaviorController>().React();
@@ -153,6 +154,21 @@ public class CreatureJobs {
 		MovePlayer(new Vector3(0f, 0f, 8f));
 		Assert.Same(boss, BossOf(spawner));
 		Assert.True(boss.activeSelf);
+	}
+
+	[Fact]
+	public void FishAndSpiderKindsOfTheProximitySpawner() {
+		foreach (string name in new string[] { "FishProximitySpawner", "SpiderSpawner" }) {
+			GameObject spawner = Scene.Get(name);
+			ProximityEnemySpawner proximity = spawner.GetComponent<ProximityEnemySpawner>();
+			MovePlayer(spawner.transform.position);
+			Assert.NotEmpty(proximity.myDinos);
+			Assert.All(proximity.myDinos, c => Assert.True(c.activeSelf && Vector3.Distance(c.transform.position, spawner.transform.position) < 5f));
+			MovePlayer(Vector3.zero);
+			Seconds(10.1f);
+			Assert.False(proximity.isActive);
+			Assert.Empty(proximity.myDinos);
+		}
 	}
 
 	[Fact]

@@ -74,11 +74,15 @@ public class PlayerJobs {
 
 	[Fact]
 	public void Roar() {
+		MovePlayer(new Vector3(0f, 0f, 8f));
+		GameObject boss = Get<GameObject>(Scene.Get("AnimalSpawner").GetComponent<ProximityEnemySpawner>(), "myBoss");
 		GameObject creature = Creature();
 		Press(KeyCode.K);
 		Assert.Equal("roar", Body.playingClip);
 		Assert.True(Get<SphereCollider>(player, "roarCollider").enabled);
 		Assert.True(Enemy(creature).enabled);
+		Assert.True(Enemy(boss).enabled);
+		Assert.False(Enemy(Pool("barnAnimalPool")[0]).enabled);
 		Seconds(0.25f);
 		Assert.False(Get<SphereCollider>(player, "roarCollider").enabled);
 		Assert.True(Fill("roarButton") > 0.8f);
@@ -239,6 +243,8 @@ public class PlayerJobs {
 		player.HurtPlayer(30);
 		Assert.Equal(70f, sim.health);
 		Assert.Equal(-30, Scene.Get("PlayerHudText").GetComponent<HUDText>().shown[0].text);
+		Send("Jump");
+		Seconds(0.2f);
 		player.HurtPlayer(70);
 		Assert.False(Get<bool>(player, "isAlive"));
 		player.transform.position = new Vector3(3f, 0f, 3f);
@@ -246,6 +252,8 @@ public class PlayerJobs {
 		Assert.True(Get<bool>(player, "isAlive"));
 		Assert.Equal(Vector3.zero, player.transform.position);
 		Assert.Equal(100f, sim.health);
+		Send("Jump");
+		Assert.Equal("jump", Body.playingClip);
 	}
 
 	[Fact]
@@ -254,7 +262,7 @@ public class PlayerJobs {
 		Assert.Equal(2, sim.level);
 		Assert.Equal(3, player.attackDamage);
 		Assert.Equal(1.0125f, player.transform.localScale.x, 4);
-		Assert.True(Get<ParticleSystem>(player, "levelUpParticleEffect").isPlaying);
+		Assert.True(Scene.Get("Player.levelUpParticleEffect").GetComponent<ParticleSystem>().isPlaying);
 		Assert.Equal("roar", Body.playingClip);
 		Seconds(1.05f);
 		Assert.True(Get<bool>(player, "isAlive"));

@@ -50,7 +50,7 @@ namespace UnityEngine {
 		public bool isPlaying { get; private set; }
 		public AudioClip lastOneShot { get; private set; }
 		public static AudioClip lastClipAtPoint { get; private set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { lastClipAtPoint = clip; }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Object {
-		public string name;
+		public virtual string name { get; set; }
 		internal bool destroyed;
 
 		static bool Gone(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -35,6 +35,10 @@ namespace UnityEngine {
 			transform = new Transform();
 			Attach(transform);
 			Host.objects.Add(this);
+		}
+
+		public static GameObject[] FindGameObjectsWithTag(string tag) {
+			return Host.objects.FindAll(o => o.tag == tag && o.activeInHierarchy).ToArray();
 		}
 
 		public bool activeSelf { get { return activeValue; } }
@@ -94,6 +98,7 @@ namespace UnityEngine {
 
 	public class Component : Object {
 		public GameObject gameObject { get; internal set; }
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
