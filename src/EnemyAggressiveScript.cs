@@ -96,7 +96,6 @@ public class EnemyAggressiveScript : MonoBehaviour {
 	void OnEnable () {
 		// Pooled enemies come back through OnEnable, so every fight flag is reset here rather than
 		// in Awake.
-		this.curHealth = this.maxHealth;
 		this.dead = false;
 		this.firstApproach = true;
 		this.canDoAction = true;
@@ -154,6 +153,8 @@ public class EnemyAggressiveScript : MonoBehaviour {
 			this.curAttackDamage = Mathf.CeilToInt((float)this.attackDamage * (1f + (float)(playerLevel - 1) / 10f));
 			// Experience grows only 1% per level: 150 at level 11 gives ceil(150 * 1.1) = 165.
 			this.myExperience = Mathf.CeilToInt((float)this.initExperience * (1f + (float)(playerLevel - 1) / 100f));
+			// The pools and the spawner's boss come back through here, at full health for the level.
+			this.curHealth = this.maxHealth;
 			this.dead = false;
 			this.ResetCollider();
 			base.audio.Play();

@@ -141,7 +141,7 @@ public class EnemyBehaviorController : MonoBehaviour {
 		{
 			this.playerScript = SimManager.instance.curPlayer;
 		}
-		if (!this.playerScript.isStealthed)
+		if (!this.playerScript.isStealthed && !this.myAgressiveBehavior.dead)
 		{
 			// Neutral animals turn aggressive when called through React, but PerimeterBreach
 			// leaves them alone.

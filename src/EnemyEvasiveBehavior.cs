@@ -12,10 +12,10 @@ public class EnemyEvasiveBehavior : MonoBehaviour {
 	void OnEnable ()
 	{
 		myTransform = transform;
-		// This compares position vectors from the world origin, not the facing toward the player.
-		if (Vector3.Angle(myTransform.position, SimManager.instance.curPlayer.transform.position) > 3f)
+		// With the player ahead, within 90 degrees of its facing, it turns around; else it keeps on.
+		if (Vector3.Angle(myTransform.forward, SimManager.instance.curPlayer.transform.position - myTransform.position) < 90f)
 		{
-			// Mostly turns around, 160 to 210 degrees, before running for 10 s.
+			// Turns around, 160 to 210 degrees, before running for 10 s.
 			myTransform.Rotate(new Vector3(0f, Random.Range(160f, 210f), 0f));
 		}
 		else

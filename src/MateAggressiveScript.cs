@@ -109,9 +109,7 @@ public class MateAggressiveScript : MonoBehaviour {
 		// health and 5 attack at level 4 become 26 and 8.
 		maxHealth = Mathf.CeilToInt(initHealth * (1 + (float)(playerLevel - 1) / 10));
 		attackDamage = Mathf.CeilToInt(initAttack * (1 + (float) (playerLevel - 1) / 6));
-		// Uses myLevel before it is updated below, so the speed bonus lags one call behind the
-		// level passed in.
-		movementSpeed = initMovementSpeed + ((float)(myLevel - 1) / 100);
+		movementSpeed = initMovementSpeed + ((float)(playerLevel - 1) / 100);
 		dead = false;
 		if (tag == "Puppy") {
 			myLevel = playerLevel;

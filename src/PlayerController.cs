@@ -529,16 +529,16 @@ public class PlayerController : MonoBehaviour {
 					if(!lockedOnEnemy) {
 						if(isGrounded) {
 							//if stealthed, make sure he walks half speed
+							float stepForce = forceAmount;
 							if(isStealthed) {
-								// This halves the value only inside FixedUpdate. Update zeroes and
-								// rereads the value each frame, so the halving does not build up
-								// across physics steps.
-								forceAmount *= 0.5f;
+								// A copy is halved, so the several physics steps of a slow frame
+								// don't halve it again.
+								stepForce *= 0.5f;
 							}
 							// With no input the current velocity is left as it is, so friction or
 							// drag, not this code, slows the creature on the ground.
 							if(forceAmount != 0f) {
-								myRigidbody.velocity = myTransform.TransformDirection(new Vector3(0f, myRigidbody.velocity.y, forceAmount * forceMultiplier));
+								myRigidbody.velocity = myTransform.TransformDirection(new Vector3(0f, myRigidbody.velocity.y, stepForce * forceMultiplier));
 							}
 						}
 						else {
@@ -608,9 +608,9 @@ public class PlayerController : MonoBehaviour {
 					}
 				}
 				else {
-					// Without input, horizontal and vertical speed are divided by 1.5 each step,
-					// so the creature comes to a quick stop.
-					myRigidbody.velocity = myRigidbody.velocity / 1.5f;
+					// Without input, horizontal speed is divided by 1.5 each step, so the creature
+					// comes to a quick stop; its fall or jump is left to gravity.
+					myRigidbody.velocity = new Vector3(myRigidbody.velocity.x / 1.5f, myRigidbody.velocity.y, myRigidbody.velocity.z / 1.5f);
 				}
 				
 				Debug.Log(isSwimming);

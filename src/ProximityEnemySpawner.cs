@@ -78,6 +78,7 @@ public class ProximityEnemySpawner : MonoBehaviour {
         }
       }
     } else {
+      CancelInvoke("BeginDeactivation");
       CancelInvoke("DeactivateSpawner");
     }
   }

@@ -33,6 +33,10 @@ public class CreatureJobs {
 		Assert.True(text.GetComponent<UIFollowTarget>().enabled);
 		Assert.Contains(text.shown[0].text, new object[] { 5, 15 });
 		Assert.Equal("hit", creature.animation.playingClip);
+		int left = Enemy(creature).GetCurHealth();
+		Enemy(creature).ReturnToIdle();
+		Enemy(creature).Bitten(1);
+		Assert.True(Enemy(creature).GetCurHealth() < left);
 		Enemy(creature).Bitten(20, true);
 		Assert.True(Enemy(creature).dead);
 		Assert.Equal(150, sim.experience);
@@ -42,6 +46,8 @@ public class CreatureJobs {
 		Assert.True(creature.transform.position.y < -1f);
 		Seconds(1.1f);
 		Assert.False(creature.activeSelf);
+		Assert.Contains(creature, sim.GetDinosaurs());
+		Assert.Equal(20, Enemy(creature).GetCurHealth());
 		GameObject boss = BossOf(Scene.Get("AnimalSpawner"));
 		Enemy(boss).Bitten(1000);
 		Assert.Equal(1, PlayerPrefs.GetInt("DefeatedBoss"));
@@ -89,6 +95,12 @@ public class CreatureJobs {
 		Frames(1);
 		Assert.Equal(0f, wanderer.transform.position.y, 3);
 		Assert.NotEqual(0f, wanderer.transform.eulerAngles.y);
+		EnemyAggressiveScript body = Enemy(group[0]);
+		body.Bitten(100);
+		player.SwipeEnemy(group[0]);
+		Press(KeyCode.K);
+		Assert.True(body.dead);
+		Assert.False(body.enabled);
 	}
 
 	[Fact]
@@ -119,6 +131,14 @@ public class CreatureJobs {
 		Seconds(0.6f);
 		Assert.False(evasive.enabled);
 		Assert.True(creature.GetComponent<EnemyIdleBehavior>().enabled);
+		GameObject runner = Scene.Get("Animal2");
+		foreach (float heading in new float[] { 0f, 180f }) {
+			runner.GetComponent<EnemyEvasiveBehavior>().enabled = false;
+			runner.transform.position = new Vector3(0f, 0f, 20f);
+			runner.transform.eulerAngles = new Vector3(0f, heading, 0f);
+			runner.GetComponent<EnemyBehaviorController>().React();
+			Assert.True(runner.transform.forward.z > 0.8f);
+		}
 	}
 
 	[Fact]

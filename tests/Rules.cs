@@ -116,6 +116,11 @@ public class Rules {
 		GameObject busy = spawner.myDinos[0];
 		busy.GetComponent<EnemyEvasiveBehavior>().enabled = true;
 		MovePlayer(new Vector3(0f, 0f, -30f));
+		MovePlayer(new Vector3(0f, 0f, 8f));
+		Seconds(21f);
+		Assert.True(spawner.isActive);
+		busy.GetComponent<EnemyEvasiveBehavior>().enabled = true;
+		MovePlayer(new Vector3(0f, 0f, -30f));
 		Seconds(10.1f);
 		Assert.True(spawner.isActive);
 		Assert.True(busy.activeSelf);
