@@ -147,12 +147,12 @@ public class EnemyAggressiveScript : MonoBehaviour {
 		{
 			// Health grows 25% per level above 1, so level 5 doubles it: 20 becomes ceil(20 * 2) =
 			// 40.
-			this.maxHealth = Mathf.CeilToInt((float)this.initHealth * (1f + (float)(playerLevel - 1) / 4f));
+			this.maxHealth = Mathf.CeilToInt(this.initHealth * (1f + (playerLevel - 1) / 4f));
 			// Attack grows 10% per level from the serialized attackDamage: 5 at level 3 gives
 			// ceil(5 * 1.2) = 6.
-			this.curAttackDamage = Mathf.CeilToInt((float)this.attackDamage * (1f + (float)(playerLevel - 1) / 10f));
+			this.curAttackDamage = Mathf.CeilToInt(this.attackDamage * (1f + (playerLevel - 1) / 10f));
 			// Experience grows only 1% per level: 150 at level 11 gives ceil(150 * 1.1) = 165.
-			this.myExperience = Mathf.CeilToInt((float)this.initExperience * (1f + (float)(playerLevel - 1) / 100f));
+			this.myExperience = Mathf.CeilToInt(this.initExperience * (1f + (playerLevel - 1) / 100f));
 			// The pools and the spawner's boss come back through here, at full health for the level.
 			this.curHealth = this.maxHealth;
 			this.dead = false;
@@ -294,7 +294,7 @@ public class EnemyAggressiveScript : MonoBehaviour {
 			{
 				float num = UnityEngine.Random.Range(0f, 1f);
 				// 90% press forward for a second, 10% stand idle.
-				if ((double)num <= 0.9)
+				if (num <= 0.9)
 				{
 					if (this.canDoAction)
 					{
@@ -325,7 +325,7 @@ public class EnemyAggressiveScript : MonoBehaviour {
 				float num = UnityEngine.Random.Range(0f, 1f);
 				// Rolls: up to 0.7 attack, up to 0.9 reposition (90% forward, 10% back), above
 				// that idle.
-				if ((double)num <= 0.7)
+				if (num <= 0.7)
 				{
 					if (this.canDoAction)
 					{
@@ -333,12 +333,12 @@ public class EnemyAggressiveScript : MonoBehaviour {
 						this.curFightState = EnemyAggressiveScript.FightState.punching;
 					}
 				}
-				else if ((double)num <= 0.9)
+				else if (num <= 0.9)
 				{
 					if (this.canDoAction)
 					{
 						float num2 = UnityEngine.Random.Range(0f, 1f);
-						if ((double)num2 <= 0.9)
+						if (num2 <= 0.9)
 						{
 							this.enemyMovementState = EnemyAggressiveScript.Directions.forward;
 						}
@@ -681,7 +681,7 @@ public class EnemyAggressiveScript : MonoBehaviour {
 	public float GetCurHealthPercentage ()
 	{
 		// Divides by maxHealth, so a zero maxHealth gives infinity or NaN.
-		return (float)this.curHealth / (float)this.maxHealth;
+		return (float)this.curHealth / this.maxHealth;
 	}
 
 	public enum Directions

@@ -14,7 +14,7 @@ public class ExplosionScript : MonoBehaviour {
 		int curLevel = SimManager.instance.GetPlayerLevel ();
 		// Damage grows by 20% per player level and is truncated, for example 5 at level 3 gives 5
 		// × 1.6 = 8.
-		projectileDamage = (int) ((float)projectileDamage * (1 + ((float)curLevel / 5)));
+		projectileDamage = (int) (projectileDamage * (1 + ((float)curLevel / 5)));
 	}
 	
 	void OnTriggerEnter(Collider col)

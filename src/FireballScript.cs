@@ -17,7 +17,7 @@ public class FireballScript : MonoBehaviour {
 		int curLevel = SimManager.instance.GetPlayerLevel ();
 		// Uses the same level scaling as the explosion, for example 10 at level 5 gives 10 × 2 =
 		// 20.
-		projectileDamage = (int) ((float)projectileDamage * (1 + ((float)curLevel / 5)));
+		projectileDamage = (int) (projectileDamage * (1 + ((float)curLevel / 5)));
 	}
 	
 	void OnTriggerEnter(Collider col)

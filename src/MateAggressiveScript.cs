@@ -304,6 +304,6 @@ public class MateAggressiveScript : MonoBehaviour {
 
 	public float GetCurHealthPercentage(){
 		// Division by a maxHealth of 0 gives NaN or infinity in float, not an exception.
-		return ((float)curHealth)/(float)maxHealth;
+		return ((float)curHealth)/maxHealth;
 	}
 }

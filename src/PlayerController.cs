@@ -825,7 +825,7 @@ public class PlayerController : MonoBehaviour {
 				Invoke ("DisableSwipeCollider", 0.3f);
 				canAttack2 = false;
 				
-				biteStackSprite.fillAmount = (float) stackCount / (float) totalStackForInstakill;
+				biteStackSprite.fillAmount = (float) stackCount / totalStackForInstakill;
 				instaKillParticle.Stop();
 				
 				AudioSource.PlayClipAtPoint(attackSoundClip, myTransform.position);
@@ -1306,7 +1306,7 @@ public class PlayerController : MonoBehaviour {
 		stackCount = 0;
 
 	
-		biteStackSprite.fillAmount = (float) stackCount / (float) totalStackForInstakill;
+		biteStackSprite.fillAmount = (float) stackCount / totalStackForInstakill;
 		
 		instaKillParticle.Stop();
 	}
@@ -1324,7 +1324,7 @@ public class PlayerController : MonoBehaviour {
 				instaKillParticle.Play();
 			}
 			
-			biteStackSprite.fillAmount = (float) stackCount / (float) totalStackForInstakill;
+			biteStackSprite.fillAmount = (float) stackCount / totalStackForInstakill;
 		}
 	}
 	
