@@ -233,9 +233,8 @@ public class EnemyAggressiveScript : MonoBehaviour {
 			
 		if ((!dead && !lockedOn) && !stunned)
 		{
-			float num = 0f;
 			float currAttackDist = this.attackDistance;
-			num = UnityEngine.Vector3.Distance(this.playerTransform.position, this.myTransform.position);
+			float num = UnityEngine.Vector3.Distance(this.playerTransform.position, this.myTransform.position);
 			
 			// Bosses keep chasing from farther away before giving up
 			//

@@ -23,7 +23,7 @@ public class ExplosionScript : MonoBehaviour {
 			EnemyAggressiveScript enemyScript = col.GetComponent<EnemyAggressiveScript>();
 			// Dead enemies are skipped so they cannot be hit again.
 			if(!enemyScript.dead){
-				col.GetComponent<EnemyAggressiveScript>().Bitten(projectileDamage,false,false);
+				enemyScript.Bitten(projectileDamage,false,false);
 			}
 		}else if (col.gameObject.tag == "Player"){
 			col.GetComponent<PlayerController>().HurtPlayer(projectileDamage);

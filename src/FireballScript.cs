@@ -23,13 +23,13 @@ public class FireballScript : MonoBehaviour {
 	void OnTriggerEnter(Collider col)
 	{
 		if(col.gameObject.tag == "Ground"){
-			GameObject curExplosion = (GameObject) Instantiate(explosionPrefab,transform.position,Quaternion.identity);
+			Instantiate(explosionPrefab,transform.position,Quaternion.identity);
 			Destroy (gameObject);
 		}
 	}
 
 	void DestroySelf(){
-		GameObject curExplosion = (GameObject) Instantiate(explosionPrefab,transform.position,Quaternion.identity);
+		Instantiate(explosionPrefab,transform.position,Quaternion.identity);
 		Destroy (gameObject);
 	}
 }

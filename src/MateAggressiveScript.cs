@@ -269,8 +269,7 @@ public class MateAggressiveScript : MonoBehaviour {
 		}else{
 			myAnimation.CrossFade(walkForwardAnimationName,0.1f);
 		}
-		Vector3 velocity = myTransform.TransformDirection(moveSpeeds);
-		// Moves by direct translate. The computed velocity is not applied to the rigidbody.
+		// Moves by direct translate, not through the rigidbody.
 		myTransform.Translate(0,0,movementSpeed * Time.deltaTime);
 	}
 
@@ -280,7 +279,6 @@ public class MateAggressiveScript : MonoBehaviour {
 		}else{
 			myAnimation.CrossFade(walkBackwardAnimationName,0.1f);
 		}
-		Vector3 velocity = myTransform.TransformDirection(moveSpeeds);
 		myTransform.Translate(0,0,-movementSpeed * Time.deltaTime);
 	}
 

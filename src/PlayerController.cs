@@ -283,9 +283,8 @@ public class PlayerController : MonoBehaviour {
 		//setup stealthmaterial
 		shader1 = Shader.Find("Mobile/Diffuse");
 		shader2 = Shader.Find("Transparent/Diffuse");
-		Shader shaderToAssign = shader2;
-		myMaterial.shader = shaderToAssign;
-		if(shaderToAssign)
+		myMaterial.shader = shader2;
+		if(shader2)
 		{
 		    myMaterial.shader  = shader1;
 			myMaterial.color = new Color(1f, 1f, 1f, 1f);
@@ -916,8 +915,7 @@ public class PlayerController : MonoBehaviour {
 				canJump = false;
 				myRigidbody.velocity = new Vector3(myRigidbody.velocity.x, 7f, myRigidbody.velocity.z);
 				
-				string clipToPlay = jumpClipName;
-				animationBody.CrossFade(clipToPlay, 0.1f);
+				animationBody.CrossFade(jumpClipName, 0.1f);
 				animationBody[jumpClipName].time = 0.1f;
 				
 				
@@ -1146,8 +1144,7 @@ public class PlayerController : MonoBehaviour {
 		eatObject.transform.parent = mouthCollider.transform;
 		eatObject.GetComponent<EnemyIdleBehavior>().Eaten();
 		eatObject.GetComponent<EnemyEvasiveBehavior>().enabled = false;
-		Vector3 newEatingPosition = mouthTreatPosition.position;
-		eatObject.transform.position = new Vector3(newEatingPosition.x, newEatingPosition.y, newEatingPosition.z);
+		eatObject.transform.position = mouthTreatPosition.position;
 		eatObject.transform.localEulerAngles = mouthTreatPosition.localEulerAngles;
 		// Velocity is only set on a non-kinematic body before it is turned kinematic.
 		if(!eatObject.rigidbody.isKinematic) {
@@ -1338,8 +1335,7 @@ public class PlayerController : MonoBehaviour {
 			// victim is held.
 			if(curTreat.rigidbody.isKinematic) {
 				curTreat.parent = null;
-				Rigidbody curTreatBody = curTreat.rigidbody;
-				curTreatBody.isKinematic = false;
+				curTreat.rigidbody.isKinematic = false;
 				curTreat.eulerAngles = new Vector3(0f, curTreat.eulerAngles.y, 0f);
 			}
 		}
