@@ -234,7 +234,7 @@ public class EnemyAggressiveScript : MonoBehaviour {
 		if ((!dead && !lockedOn) && !stunned)
 		{
 			float currAttackDist = this.attackDistance;
-			float num = UnityEngine.Vector3.Distance(this.playerTransform.position, this.myTransform.position);
+			float distance = UnityEngine.Vector3.Distance(this.playerTransform.position, this.myTransform.position);
 			
 			// Bosses keep chasing from farther away before giving up
 			//
@@ -247,11 +247,11 @@ public class EnemyAggressiveScript : MonoBehaviour {
 
 			// Bands with the default attackDistance of 3: over 33 gives up, over 13 far, over 5
 			// medium, over 3 close, else too close.
-			if (num > currAttackDist + 30f) {
+			if (distance > currAttackDist + 30f) {
 				this.CancelInvoke("ReturnToIdle");
 				this.ReturnToIdle();
 			}
-			else if (num > this.attackDistance + 10f)
+			else if (distance > this.attackDistance + 10f)
 			{
 				// The 10 s give-up timer starts only on the change into far, so staying far does
 				// not keep restarting it.
@@ -262,11 +262,11 @@ public class EnemyAggressiveScript : MonoBehaviour {
 				}
 				this.playerDistance = EnemyAggressiveScript.Distance.far;
 			}
-			else if (num > this.attackDistance + 2f) {
+			else if (distance > this.attackDistance + 2f) {
 				this.playerDistance = EnemyAggressiveScript.Distance.medium;
 				this.CancelInvoke("ReturnToIdle");
 			}
-			else if (num > this.attackDistance) {
+			else if (distance > this.attackDistance) {
 				this.playerDistance = EnemyAggressiveScript.Distance.close;
 				this.CancelInvoke("ReturnToIdle");
 			}
@@ -291,9 +291,9 @@ public class EnemyAggressiveScript : MonoBehaviour {
 			// its first attack.
 			if (!this.firstApproach)
 			{
-				float num = UnityEngine.Random.Range(0f, 1f);
+				float chosenState = UnityEngine.Random.Range(0f, 1f);
 				// 90% press forward for a second, 10% stand idle.
-				if (num <= 0.9)
+				if (chosenState <= 0.9)
 				{
 					if (this.canDoAction)
 					{
@@ -321,10 +321,10 @@ public class EnemyAggressiveScript : MonoBehaviour {
 			if (!this.firstApproach)
 			{
 				this.enemyMovementState = EnemyAggressiveScript.Directions.still;
-				float num = UnityEngine.Random.Range(0f, 1f);
+				float chosenState = UnityEngine.Random.Range(0f, 1f);
 				// Rolls: up to 0.7 attack, up to 0.9 reposition (90% forward, 10% back), above
 				// that idle.
-				if (num <= 0.7)
+				if (chosenState <= 0.7)
 				{
 					if (this.canDoAction)
 					{
@@ -332,12 +332,12 @@ public class EnemyAggressiveScript : MonoBehaviour {
 						this.curFightState = EnemyAggressiveScript.FightState.punching;
 					}
 				}
-				else if (num <= 0.9)
+				else if (chosenState <= 0.9)
 				{
 					if (this.canDoAction)
 					{
-						float num2 = UnityEngine.Random.Range(0f, 1f);
-						if (num2 <= 0.9)
+						float chosenDirection = UnityEngine.Random.Range(0f, 1f);
+						if (chosenDirection <= 0.9)
 						{
 							this.enemyMovementState = EnemyAggressiveScript.Directions.forward;
 						}
@@ -479,9 +479,9 @@ public class EnemyAggressiveScript : MonoBehaviour {
 			this.CancelInvoke("ReturnToIdle");
 			if (!base.enabled)
 			{
-				EnemyIdleBehavior eib = this.GetComponent<EnemyIdleBehavior>();
-				eib.enabled = false;
-				eib.CancelAllInvokes();
+				EnemyIdleBehavior idleBehavior = this.GetComponent<EnemyIdleBehavior>();
+				idleBehavior.enabled = false;
+				idleBehavior.CancelAllInvokes();
 				this.GetComponent<EnemyBehaviorController>().PlayAgitatedSound();
 				this.GetComponent<EnemyAggressiveScript>().enabled = true;
 			}
@@ -543,16 +543,16 @@ public class EnemyAggressiveScript : MonoBehaviour {
 	{
 		// Integer division: poison does 1 until scaled attack reaches twice the base, e.g. 6 / 5 =
 		// 1, 10 / 5 = 2.
-		int num = 1 * (this.curAttackDamage / this.attackDamage);
+		int poisonDamage = 1 * (this.curAttackDamage / this.attackDamage);
 		if (this.myDamageText == null)
 		{
 			this.GetDamageText();
 		}
 		if (this.myDamageText != null)
 		{
-			this.myDamageText.Add(num, Color.white, 0.5f, false);
+			this.myDamageText.Add(poisonDamage, Color.white, 0.5f, false);
 		}
-		this.curHealth -= num;
+		this.curHealth -= poisonDamage;
 		SimManager.instance.UpdateTargetFromEnemy(base.gameObject, this.enemyName, this.GetCurHealthPercentage());
 		if (this.curHealth <= 0)
 		{

@@ -46,10 +46,10 @@ public class EnemyBehaviorController : MonoBehaviour {
 		// Animation.
 		if (myBodies.Length > 0)
 		{
-			int num = UnityEngine.Random.Range(0, this.myBodies.Length);
+			int bodyIndex = UnityEngine.Random.Range(0, this.myBodies.Length);
 			for (int i = 0; i < this.myBodies.Length; i++)
 			{
-				if (i == num)
+				if (i == bodyIndex)
 				{
 					this.myBodies[i].SetActive(true);
 					this.myAgressiveBehavior.myAnimation = this.myBodies[i].animation;

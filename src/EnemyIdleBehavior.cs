@@ -14,7 +14,7 @@ public class EnemyIdleBehavior : MonoBehaviour {
 	public Vector3 initPosition;
 
 	private float moveSpeed = 0.04f;
-	private Tilt titleState = Tilt.even;
+	private Tilt tiltState = Tilt.even;
 	private Speed swimSpeed = Speed.normal;
 	public Animation myAnimation;
 

@@ -22,7 +22,7 @@ public class FishScript : MonoBehaviour {
 	private int totalRaceWaypoints;
 
 	private float moveSpeed = 0.04f;
-	private Tilt titleState = Tilt.even;
+	private Tilt tiltState = Tilt.even;
 	private Speed swimSpeed = Speed.normal;
 
 	[SerializeField]

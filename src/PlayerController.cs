@@ -133,8 +133,8 @@ public class PlayerController : MonoBehaviour {
 	
 	///stealth material
 	[SerializeField] private Material myMaterial;
-	private Shader shader1;
-	private Shader shader2;
+	private Shader normalShader;
+	private Shader stealthShader;
 	public bool isStealthed = false;
 	private bool canGoStealth = true;
 
@@ -281,12 +281,12 @@ public class PlayerController : MonoBehaviour {
 		}
 		
 		//setup stealthmaterial
-		shader1 = Shader.Find("Mobile/Diffuse");
-		shader2 = Shader.Find("Transparent/Diffuse");
-		myMaterial.shader = shader2;
-		if(shader2)
+		normalShader = Shader.Find("Mobile/Diffuse");
+		stealthShader = Shader.Find("Transparent/Diffuse");
+		myMaterial.shader = stealthShader;
+		if(stealthShader)
 		{
-		    myMaterial.shader  = shader1;
+		    myMaterial.shader  = normalShader;
 			myMaterial.color = new Color(1f, 1f, 1f, 1f);
 		}
 		
@@ -974,7 +974,7 @@ public class PlayerController : MonoBehaviour {
 			// cooldown. Leaving stealth is always allowed.
 			if(!lockedOnEnemy && canGoStealth && !isSwimming) {
 				isStealthed = true;
-				myMaterial.shader = shader2;
+				myMaterial.shader = stealthShader;
 				myMaterial.color = new Color(1f, 1f, 1f, 0.2f);
 				
 				StopRunning();
@@ -990,7 +990,7 @@ public class PlayerController : MonoBehaviour {
 		}
 		else {
 			isStealthed = false;
-			myMaterial.shader = shader1;
+			myMaterial.shader = normalShader;
 			myMaterial.color = new Color(1f, 1f, 1f, 1f);
 		}
 		
