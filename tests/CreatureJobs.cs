@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Game;
 
-// Jobs 20 to 31: the creatures, the mate and the spawners.
+// The creatures, the mate and the spawners.
 public class CreatureJobs {
 	public CreatureJobs() {
 		Start();

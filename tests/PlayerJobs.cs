@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Game;
 
-// Jobs 2 to 19: the player's keys, HUD messages and public calls, and SimManager's answers.
+// The player's keys, HUD messages and public calls, and SimManager's answers.
 public class PlayerJobs {
 	public PlayerJobs() {
 		Start();

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Game;
 
-// Jobs 1 and 32 to 36: the loading screen, the fireball, the grass, the HUD and the small parts.
+// The loading screen, the fireball, the grass, the HUD and the small parts.
 public class WorldJobs {
 	[Fact]
 	public void LoadingScreen() {
